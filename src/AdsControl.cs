@@ -41,6 +41,7 @@ public class AdsControl : MonoBehaviour
             Advertisement.Initialize("YOUR_UNITY_GAME_ID");
         }
         Instance = this;
+        DontDestroyOnLoad(gameObject);
         try
         {
             sdkControl.initSDK ("YOUR_SDK_KEY", "YOUR_FIREBASE_APP_ID", "YOUR_GOOGLE_API_KEY");

@@ -73,10 +73,10 @@ public class UIControl : MonoBehaviour
         txtBullet.text = index + "/3";
     }
 
-    public void OnLeft() { PlayerControl.Instance.OnRightBt(); }
-    public void OutLeft() { PlayerControl.Instance.OutRightBt(); }
-    public void OnRight() { PlayerControl.Instance.OnLeftBt(); }
-    public void OutRight() { PlayerControl.Instance.OutLeftBt(); }
+    public void OnLeft() { PlayerControl.Instance.OnLeftBt(); }
+    public void OutLeft() { PlayerControl.Instance.OutLeftBt(); }
+    public void OnRight() { PlayerControl.Instance.OnRightBt(); }
+    public void OutRight() { PlayerControl.Instance.OutRightBt(); }
     public void Jump() { PlayerControl.Instance.Jump(); }
     public void CallFire() { PlayerControl.Instance.CallBullet(); }
 

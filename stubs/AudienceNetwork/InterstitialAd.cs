@@ -1,0 +1,74 @@
+// Stand-in for Audience Network (AudienceNetwork.InterstitialAd): an ad service whose ads load and play to the end.
+using System;
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+    public class InterstitialAd
+    {
+        public Action InterstitialAdDidLoad;
+        public Action<string> InterstitialAdDidFailWithError;
+        public Action InterstitialAdWillLogImpression;
+        public Action InterstitialAdDidClick;
+        public Action InterstitialAdDidClose;
+        public Action interstitialAdActivityDestroyed;
+
+        bool loaded;
+        bool disposed;
+
+        public InterstitialAd(string placementId)
+        {
+        }
+
+        public void Register(GameObject gameObject)
+        {
+        }
+
+        /// <summary>
+        /// Loading succeeds: DidLoad comes on a later frame.
+        /// </summary>
+        public void LoadAd()
+        {
+            Host.Later(() =>
+            {
+                if (disposed)
+                {
+                    return;
+                }
+                loaded = true;
+                if (InterstitialAdDidLoad != null)
+                {
+                    InterstitialAdDidLoad();
+                }
+            });
+        }
+
+        public bool IsValid()
+        {
+            return loaded && !disposed;
+        }
+
+        /// <summary>
+        /// The ad plays to its end: DidClose comes on a later frame.
+        /// </summary>
+        public void Show()
+        {
+            Host.Later(() =>
+            {
+                if (disposed)
+                {
+                    return;
+                }
+                if (InterstitialAdDidClose != null)
+                {
+                    InterstitialAdDidClose();
+                }
+            });
+        }
+
+        public void Dispose()
+        {
+            disposed = true;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+// Stand-in for Audience Network (AudienceNetwork.RewardedVideoAd): an ad service whose videos load and play to the end.
+using System;
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+    public class RewardedVideoAd
+    {
+        public Action RewardedVideoAdDidLoad;
+        public Action<string> RewardedVideoAdDidFailWithError;
+        public Action RewardedVideoAdWillLogImpression;
+        public Action RewardedVideoAdDidClick;
+        public Action RewardedVideoAdDidSucceed;
+        public Action RewardedVideoAdComplete;
+        public Action RewardedVideoAdDidClose;
+        public Action RewardedVideoAdActivityDestroyed;
+
+        bool disposed;
+
+        public RewardedVideoAd(string placementId)
+        {
+        }
+
+        public void Register(GameObject gameObject)
+        {
+        }
+
+        /// <summary>
+        /// Loading succeeds: DidLoad comes on a later frame.
+        /// </summary>
+        public void LoadAd()
+        {
+            Host.Later(() =>
+            {
+                if (disposed)
+                {
+                    return;
+                }
+                if (RewardedVideoAdDidLoad != null)
+                {
+                    RewardedVideoAdDidLoad();
+                }
+            });
+        }
+
+        /// <summary>
+        /// The video plays to its end: Complete then DidClose come on a later frame.
+        /// </summary>
+        public void Show()
+        {
+            Host.Later(() =>
+            {
+                if (disposed)
+                {
+                    return;
+                }
+                if (RewardedVideoAdComplete != null)
+                {
+                    RewardedVideoAdComplete();
+                }
+                if (RewardedVideoAdDidClose != null)
+                {
+                    RewardedVideoAdDidClose();
+                }
+            });
+        }
+
+        public void Dispose()
+        {
+            disposed = true;
+        }
+    }
+}
