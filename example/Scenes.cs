@@ -116,6 +116,16 @@ public static class Scenes
         AdsControl ads = Add<AdsControl>("AdsControl");
         ads.popupNetwork = popup;
         ads.btnStartGame = Add<Button>("BtnStart", popup.transform);
+
+        // The loading overlay lives here, in the scene loaded once, and is kept across loads.
+        GameObject loading = Make("LoadingRoot");
+        Animator fade = Make("Loading", loading.transform).AddComponent<Animator>();
+        fade.AddState("In", 0.5f, "Out");
+        fade.AddEvent("In", 0.5f, "EndIn");
+        fade.AddState("Out", 0.5f);
+        fade.AddEvent("Out", 0.5f, "EndOut");
+        fade.defaultState = "In";
+        fade.gameObject.AddComponent<LoadingControl>();
     }
 
     static void Menu()
@@ -148,21 +158,12 @@ public static class Scenes
             ItemSelectLevel item = Add<ItemSelectLevel>("Slot" + i, slm.transform);
             item.imgBt = item.gameObject.AddComponent<Image>();
             item.txtLevel = Label("Number", item.transform);
-            item.starImg = Images("Star", item.transform, 3, "star_off");
+            item.starImg = Images("StarImg", item.transform, 3, "star_off");
             slm.itemSelectLevels[i] = item;
         }
         slm.PopUp = PopUp(canvas);
         menu.Shop = Shop(canvas);
         menu.txtCoinShop = Label("ShopCoin", menu.Shop.transform);
-
-        GameObject loading = Make("LoadingRoot");
-        Animator fade = Make("Loading", loading.transform).AddComponent<Animator>();
-        fade.AddState("In", 0.5f, "Out");
-        fade.AddEvent("In", 0.5f, "EndIn");
-        fade.AddState("Out", 0.5f);
-        fade.AddEvent("Out", 0.5f, "EndOut");
-        fade.defaultState = "In";
-        fade.gameObject.AddComponent<LoadingControl>();
 
         AudioControl audio = Add<AudioControl>("Audio");
         audio.audioSource = audio.gameObject.AddComponent<AudioSource>();
@@ -194,7 +195,7 @@ public static class Scenes
     static PopUpSelectLevel PopUp(Transform canvas)
     {
         PopUpSelectLevel popup = Add<PopUpSelectLevel>("PopUp", canvas, false);
-        popup.starImg = Images("Star", popup.transform, 3, "star_off");
+        popup.starImg = Images("StarImg", popup.transform, 3, "star_off");
         popup.sprStar = Stars();
         popup.leveltext = Label("Level", popup.transform);
         popup.hightScoreTxt = Label("BestScore", popup.transform);
@@ -205,7 +206,7 @@ public static class Scenes
         popup.textsCountItem = new Text[4];
         for (int i = 0; i < 4; i++)
         {
-            Transform slot = Make(names[i], popup.transform).transform;
+            Transform slot = Make(names[i] + "Slot", popup.transform).transform;
             popup.addMore[i] = Make(names[i] + "AddMore", slot);
             popup.checkObj[i] = Make(names[i] + "Check", slot, active: false);
             popup.countObj[i] = Make(names[i] + "Count", slot);

@@ -21,7 +21,7 @@ public abstract class Play : IDisposable
 
     public void Dispose()
     {
-        Assert.Empty(Host.output.Where(l => l.StartsWith("error")));
+        Assert.DoesNotContain(Host.output, l => l.StartsWith("error"));
     }
 
     protected static T Find<T>() where T : Component
@@ -56,7 +56,7 @@ public abstract class Play : IDisposable
         ToMenu();
         Find<PopUpSelectLevel>().ClickLevel(level);
         Find<PopUpSelectLevel>().ClickPlay();
-        Host.Seconds(0.6f);
+        Host.Seconds(1.1f);
         Assert.Equal("Play " + level, Host.sceneName);
     }
 }

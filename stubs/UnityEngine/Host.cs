@@ -259,6 +259,7 @@ namespace UnityEngine
                     }
                 }
             }
+            FlushDestroy();
         }
 
         static bool InScene(GameObject go) => !go.destroyed && !go.transform.root.gameObject.prefab;
