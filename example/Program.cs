@@ -37,7 +37,7 @@ static class Program
         Host.printer = Console.WriteLine;
         Host.Load("splpage");
         string line;
-        while ((line = Console.ReadLine()) != null && line.Trim() != "exit")
+        while (!Host.quit && (line = Console.ReadLine()) != null && line.Trim() != "exit")
         {
             line = line.Trim();
             if (line.Length == 0)
@@ -251,7 +251,7 @@ static class Program
         catch (Exception e)
         {
             Exception inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
-            Console.WriteLine("error: " + inner);
+            Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message);
         }
     }
 }
