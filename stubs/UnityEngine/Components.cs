@@ -56,7 +56,6 @@ namespace UnityEngine
     {
         internal string state;
 
-        public float normalizedTime { get; internal set; }
         public bool IsName(string name) => state == name;
     }
 
@@ -86,10 +85,8 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo { state = current, normalizedTime = states.TryGetValue(current ?? "", out var s) && s.length > 0 ? time / s.length : 0 };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = current };
 
         internal void Restart()
         {
