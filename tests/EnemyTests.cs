@@ -5,14 +5,6 @@ public class EnemyTests : Play
 {
     static PlayerControl Player => PlayerControl.Instance;
 
-    static void Near(float x)
-    {
-        Player.transform.position = new Vector3(x, 0);
-        CameraControl.Instance.transform.position = new Vector3(x, 1, -10);
-        Camera.main.transform.position = CameraControl.Instance.transform.position;
-        Host.Frames(2);
-    }
-
     static EnemyControl Enemy(string name)
     {
         return Obj(name).GetComponent<EnemyControl>();

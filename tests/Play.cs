@@ -44,6 +44,15 @@ public abstract class Play : IDisposable
         return Obj(name).activeInHierarchy;
     }
 
+    // Puts the player, and the camera with it, at x on the ground.
+    protected static void Near(float x)
+    {
+        PlayerControl.Instance.transform.position = new Vector3(x, 0);
+        CameraControl.Instance.transform.position = new Vector3(Mathf.Clamp(x, 0, 40), 1, -10);
+        Camera.main.transform.position = CameraControl.Instance.transform.position;
+        Host.Frames(2);
+    }
+
     protected static void ToMenu()
     {
         Host.Load("splpage");

@@ -8,13 +8,6 @@ public class PlayTests : Play
     static Rigidbody2D Body => Player.GetComponent<Rigidbody2D>();
     static UIControl Ui => UIControl.Instance;
 
-    static void Teleport(float x, float y = 0)
-    {
-        Player.transform.position = new Vector3(x, y);
-        CameraControl.Instance.transform.position = new Vector3(Mathf.Clamp(x, 0, 40), 1, -10);
-        Camera.main.transform.position = CameraControl.Instance.transform.position;
-    }
-
     static void Jump()
     {
         Host.Press(KeyCode.UpArrow);
@@ -97,7 +90,7 @@ public class PlayTests : Play
         Assert.True(Body.velocity.y < 5);
 
         Host.Seconds(2);
-        Teleport(33);
+        Near(33);
         Jump();
         Host.Seconds(0.8f);
         HostPhysics.Meet("Wall", "side");
@@ -128,8 +121,7 @@ public class PlayTests : Play
     public void FiresThreeShotsThatKillAnEnemyAndPickupsRefillThem()
     {
         ToLevel();
-        Teleport(8);
-        Host.Frames(2);
+        Near(8);
         Host.Press(KeyCode.Space);
         Host.Frames(1);
         Host.Release(KeyCode.Space);
@@ -214,7 +206,7 @@ public class PlayTests : Play
         ItemValue.ismagnet = true;
         ToLevel();
         Assert.True(Player.magnetObj.activeSelf);
-        Teleport(0.2f);
+        Near(0.2f);
         Host.Seconds(1.5f);
         Assert.True(Player.Coin >= 2);
     }
@@ -225,8 +217,7 @@ public class PlayTests : Play
         PlayerPrefs.SetInt("stardirection", 1);
         ItemValue.isstar = true;
         ToLevel();
-        Teleport(11);
-        Host.Frames(2);
+        Near(11);
         Transform arrow = Player.starDirection;
         Assert.True(arrow.gameObject.activeSelf);
         Vector3 toStar = (Obj("Star1").transform.position - arrow.position).normalized;
