@@ -107,7 +107,7 @@ static class Program
                 {
                     return false;
                 }
-                Guard(() => button.onClick.Invoke());
+                Host.Guard(() => button.onClick.Invoke());
                 return true;
             case "meet":
                 if (args.Length < 1 || args.Length > 2 || (args.Length == 2 && args[1] != "above" && args[1] != "side"))
@@ -184,7 +184,7 @@ static class Program
                 return false;
             }
         }
-        Guard(() => method.Invoke(component, values));
+        Host.Guard(() => method.Invoke(component, values));
         return true;
     }
 
@@ -238,20 +238,6 @@ static class Program
             {
                 Console.WriteLine(o.name + ": " + text.text);
             }
-        }
-    }
-
-    // An exception in the game's code is reported, as the engine does, and the session goes on.
-    static void Guard(Action action)
-    {
-        try
-        {
-            action();
-        }
-        catch (Exception e)
-        {
-            Exception inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
-            Console.WriteLine("error: " + inner.GetType().Name + ": " + inner.Message);
         }
     }
 }

@@ -542,7 +542,7 @@ namespace UnityEngine
         }
 
         // As in the engine, an exception in a script is reported and the frame goes on.
-        static void Guard(Action action)
+        public static void Guard(Action action)
         {
             try
             {
@@ -608,14 +608,7 @@ namespace UnityEngine
                 return;
             }
             bool more = false;
-            try
-            {
-                more = c.routine.MoveNext();
-            }
-            catch (Exception e)
-            {
-                Emit("error: " + e.GetType().Name + ": " + e.Message);
-            }
+            Guard(() => more = c.routine.MoveNext());
             if (!more)
             {
                 c.done = true;
