@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using android.content.pm;
+using jg.b;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,12 +18,17 @@ static class Program
         { "seconds", "seconds <s>" },
         { "press", "press <key>   (Left, Right, Up, Space, Escape or a KeyCode name)" },
         { "release", "release <key>" },
-        { "click", "click <Component>.<Method> [arg]" },
+        { "click", "click [<object>/]<Component>.<Method> [arg]" },
         { "button", "button <object name>" },
         { "meet", "meet <tag or name> [above|side]" },
         { "drag", "drag <object name> <dx> <dy> [frames]" },
-        { "show", "show" },
+        { "show", "show [<object>]" },
         { "prefs", "prefs" },
+        { "network", "network off|on" },
+        { "pause", "pause" },
+        { "resume", "resume" },
+        { "install", "install <package>" },
+        { "moreapp", "moreapp <icon url> <store url>" },
         { "help", "help" },
         { "exit", "exit" },
     };
@@ -69,6 +76,7 @@ static class Program
                     return false;
                 }
                 Host.Load(rest);
+                Host.Frame();
                 return true;
             case "frames":
                 if (args.Length != 1 || !int.TryParse(args[0], out int n) || n < 0)
@@ -107,7 +115,7 @@ static class Program
                 {
                     return false;
                 }
-                Host.Guard(() => button.onClick.Invoke());
+                Host.Frame(button.onClick.Invoke);
                 return true;
             case "meet":
                 if (args.Length < 1 || args.Length > 2 || (args.Length == 2 && args[1] != "above" && args[1] != "side"))
@@ -120,13 +128,45 @@ static class Program
             case "drag":
                 return Drag(args);
             case "show":
-                Show();
-                return true;
+                if (rest.Length == 0)
+                {
+                    Show();
+                    return true;
+                }
+                return Show(rest);
             case "prefs":
                 foreach (KeyValuePair<string, object> p in PlayerPrefs.all)
                 {
                     Console.WriteLine(p.Key + " = " + p.Value);
                 }
+                return true;
+            case "network":
+                if (args.Length != 1 || (args[0] != "off" && args[0] != "on"))
+                {
+                    return false;
+                }
+                Host.online = args[0] == "on";
+                return true;
+            case "pause":
+            case "resume":
+                foreach (GameObject o in Host.sceneObjects)
+                {
+                    Host.Send(o, "OnApplicationPause", command == "pause");
+                }
+                return true;
+            case "install":
+                if (args.Length != 1)
+                {
+                    return false;
+                }
+                PackageManager.installed.Add(args[0]);
+                return true;
+            case "moreapp":
+                if (args.Length != 2)
+                {
+                    return false;
+                }
+                AdConfig.moreApps.Add((args[0], args[1]));
                 return true;
             case "help":
                 foreach (string u in usage.Values)
@@ -144,9 +184,13 @@ static class Program
             || (Enum.TryParse(name, true, out key) && Enum.IsDefined(key) && !char.IsDigit(name[0]));
     }
 
-    // As a button's OnClick: a public method of the first component of that type, with one converted argument.
+    // As a button's OnClick: a public method of the first component of that type, on the named object if
+    // one is given, with one converted argument. The click comes in a frame.
     static bool Click(string target, string arg)
     {
+        int slash = target.LastIndexOf('/');
+        string objectName = slash < 0 ? null : target.Substring(0, slash);
+        target = target.Substring(slash + 1);
         int dot = target.LastIndexOf('.');
         if (dot <= 0)
         {
@@ -164,12 +208,12 @@ static class Program
             return false;
         }
         MethodInfo get = typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type);
-        object component = Host.sceneObjects.OrderBy(o => !o.activeInHierarchy)
+        object component = Host.sceneObjects.Where(o => objectName == null || o.name == objectName).OrderBy(o => !o.activeInHierarchy)
             .Select(o => get.Invoke(o, null))
             .FirstOrDefault(c => (Component)c != null);
         if (component == null)
         {
-            Console.WriteLine("no " + typeName + " in the scene");
+            Console.WriteLine("no " + (objectName == null ? "" : objectName + "/") + typeName + " in the scene");
             return true;
         }
         object[] values = null;
@@ -184,11 +228,13 @@ static class Program
                 return false;
             }
         }
-        Host.Guard(() => method.Invoke(component, values));
+        Host.Frame(() => method.Invoke(component, values));
         return true;
     }
 
-    // Moves the mouse by (dx, dy) screen pixels from the object's place over some frames, dragging it.
+    // Moves the mouse by (dx, dy) screen pixels from the object's place over some frames, dragging it: the
+    // pointer comes over the object and rests there for a frame before the press, and the last move is
+    // applied before the release.
     static bool Drag(string[] args)
     {
         int steps = 10;
@@ -208,12 +254,14 @@ static class Program
         Vector3 start = cam != null ? cam.WorldToScreenPoint(target.transform.position) : Input.mousePosition;
         start.z = 0;
         Input.mousePosition = start;
+        Host.Frames(2);
         Host.Drag(target);
         for (int i = 1; i <= steps; i++)
         {
             Input.mousePosition = start + new Vector3(dx, dy, 0) * ((float)i / steps);
             Host.Frame();
         }
+        Host.Frame();
         Host.Drag(null);
         return true;
     }
@@ -239,5 +287,45 @@ static class Program
                 Console.WriteLine(o.name + ": " + text.text);
             }
         }
+    }
+
+    // An object and its children: whether each is active, its place and rotation, and its image.
+    static bool Show(string name)
+    {
+        GameObject found = Host.sceneObjects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault();
+        if (found == null)
+        {
+            return false;
+        }
+        ShowTree(found.transform, "");
+        return true;
+    }
+
+    static void ShowTree(Transform t, string indent)
+    {
+        Vector3 p = t.position;
+        Vector3 r = t.eulerAngles;
+        string line = indent + t.name + (t.gameObject.activeInHierarchy ? " active" : " inactive")
+            + " at (" + Number(p.x) + ", " + Number(p.y) + ") rotation (" + Angle(r.x) + ", " + Angle(r.y) + ", " + Angle(r.z) + ")";
+        Image image = t.GetComponent<Image>();
+        if (image != null)
+        {
+            line += " sprite " + (image.sprite == null ? "none" : image.sprite.name) + " fill " + Number(image.fillAmount);
+        }
+        Console.WriteLine(line);
+        foreach (Transform child in t)
+        {
+            ShowTree(child, indent + "  ");
+        }
+    }
+
+    static string Number(double value)
+    {
+        return (Math.Round(value, 2) + 0).ToString(CultureInfo.InvariantCulture);
+    }
+
+    static string Angle(float degrees)
+    {
+        return Number(Math.Round(degrees, 2) % 360);
     }
 }

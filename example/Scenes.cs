@@ -277,7 +277,7 @@ public static class Scenes
         UIControl ui = Hud();
         Player();
 
-        Make("Floor", null, 20, -1, "ground").AddComponent<BoxCollider2D>().size = new Vector2(50, 2);
+        Make("Floor", null, 20, -1, "ground").AddComponent<BoxCollider2D>().size = new Vector2(54, 2);
         for (int i = 0; i < 3; i++)
         {
             Box(Make("Coin", null, 1 + i * 0.5f, 0.5f, "coin"), 0.3f, 0.3f, true);
@@ -299,9 +299,9 @@ public static class Scenes
 
         Enemy<E1Control>("E1", 10, 0, 0.5f);
         Enemy<E2Control>("E2", 14, 0, 0.5f);
-        GameObject block = Make("Block", null, 17, 0, "ground");
+        GameObject block = Make("Block", null, 17, 2, "ground");
         Box(block, 1, 1);
-        E3Control e3 = Enemy<E3Control>("E3", 17, 1, 0.3f);
+        E3Control e3 = Enemy<E3Control>("E3", 17, 3, 0.3f);
         e3.GetComponent<Rigidbody2D>().isKinematic = true;
         e3.trs = Make("Foot", e3.transform, 0, -0.02f).transform;
         E4Control e4 = Enemy<E4Control>("E4", 19, 0, 0);

@@ -68,14 +68,22 @@ public class EnemyTests : Play
     }
 
     [Fact]
-    public void TheCrawlerTurnsRoundTheCornerAndDiesWithItsSurface()
+    public void TheCrawlerGoesRoundItsBlockAndDiesWithIt()
     {
         ToLevel();
-        Host.Seconds(2);
-        Transform e3 = Obj("E3").transform;
-        Assert.Equal(90, e3.eulerAngles.z, 0);
-        Assert.Equal(16.5f, e3.GetComponent<E3Control>().trs.position.x, 1);
-        Assert.True(e3.position.y < 1);
+        E3Control e3 = Enemy("E3") as E3Control;
+        Bounds block = Obj("Block").GetComponent<Collider2D>().bounds;
+        int[] angles = { 90, 180, 270, 0 };
+        float[] sides = { block.min.x, block.min.y, block.max.x, block.max.y };
+        for (int side = 0; side < 4; side++)
+        {
+            for (int i = 0; i < 600 && Mathf.Round(e3.transform.eulerAngles.z) % 360 != angles[side]; i++)
+            {
+                Host.Frames(1);
+            }
+            Assert.Equal(angles[side], Mathf.Round(e3.transform.eulerAngles.z) % 360);
+            Assert.Equal(sides[side], side % 2 == 0 ? e3.trs.position.x : e3.trs.position.y, 2);
+        }
 
         Object.Destroy(Obj("Block"));
         Host.Frames(2);

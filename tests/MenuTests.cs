@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -89,6 +88,16 @@ public class MenuTests : Play
         Host.Frames(2);
         Assert.True(Shown("ComeBack"));
         Assert.Equal(200, PlayerPrefs.GetInt("coin"));
+    }
+
+    [Fact]
+    public void WithThePartnerAppInstalledTheDailyRewardComesWithoutThePromotion()
+    {
+        android.content.pm.PackageManager.installed.Add("com.example.partnerapp");
+        PlayerPrefs.SetInt("unlocklevel", 1);
+        ToMenu();
+        Assert.True(Shown("Daily"));
+        Assert.False(Shown("MoreGame"));
     }
 
     [Fact]
@@ -312,9 +321,9 @@ public class MenuTests : Play
     [Fact]
     public void NoAdReadyOpensNoAdsPanel()
     {
-        Advertisement.isSupported = false;
         PlayerPrefs.SetInt("unlocklevel", 1);
         ToMenu();
+        Host.online = false;
         Menu.ShowCoinGift();
         Host.Frames(2);
         Assert.True(Shown("NoAds"));

@@ -300,6 +300,27 @@ public class PlayTests : Play
     }
 
     [Fact]
+    public void WithNoVideoReadyThePanelsSaySo()
+    {
+        PlayerPrefs.SetInt("countLose", 2);
+        ToLevel();
+        Host.online = false;
+        Ui.GetMorHeart();
+        Assert.True(Shown("NoAds"));
+        Assert.Equal(3, Player.hp);
+        Die();
+        Ui.HsAds();
+        Host.Frames(2);
+        Assert.Equal("Video not available.", Text("ReviveMessage"));
+        Assert.False(Player.gameObject.activeSelf);
+        Ui.CloseHs();
+        Ui.NextLevelVideo();
+        Host.Frames(2);
+        Assert.True(Shown("SkipLevel"));
+        Assert.Equal(0, PlayerPrefs.GetInt("unlocklevel"));
+    }
+
+    [Fact]
     public void RepeatedLossesOnTheNewestLevelOfferToSkipIt()
     {
         ToLevel();

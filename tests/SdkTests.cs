@@ -135,14 +135,13 @@ public class SdkTests : Play
     public void DemoEscapeQuitsOrShowsTheLoadedExitAd()
     {
         ToDemo();
+        Assert.Equal(new[] { "Exit ad shown" }, After(() => { Host.Press(KeyCode.Escape); Host.Frames(1); }, "log: "));
+        Assert.False(Host.quit);
+
+        Host.online = false;
         Host.Press(KeyCode.Escape);
         Host.Frames(1);
         Assert.True(Host.quit);
-
-        Host.quit = false;
-        jg.b.AdConfig.loadExitAds(null);
-        Assert.Equal(new[] { "Exit ad shown" }, After(() => { Host.Press(KeyCode.Escape); Host.Frames(1); }, "log: "));
-        Assert.False(Host.quit);
     }
 
     [Fact]
@@ -181,7 +180,9 @@ public class SdkTests : Play
         Assert.Equal("XEM xong Video Ads ", Text("Status"));
         Assert.Equal(2, Host.output.Count(l => l == "log: Rewarded video shown"));
 
-        ((RAdListener)AdsControl.rewardAds).onRewardedVideoAdFailedToLoad("no fill");
+        Host.online = false;
+        rewarded.LoadRewarded();
+        Host.Frames(2);
         Assert.StartsWith("Load Admob video fail", Text("Status"));
     }
 
@@ -276,7 +277,6 @@ public class SdkTests : Play
         Host.Frames(2);
         Assert.Equal("1 success i1>u1,i\"2>u2", seen);
         Assert.Equal("", sdk.getRatingDialog());
-        Assert.False(sdk.isExitAdsLoad());
         Assert.Equal(new[] { "Event logged: a b" }, After(() => sdk.LogEventFirebase("a", "b"), "log: "));
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): an ad service whose ads always play to the end.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): an ad service whose ads are ready while the network is on and
+// play to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -24,15 +25,10 @@ namespace UnityEngine.Advertisements
 
         internal static void Reset()
         {
-            isSupported = true;
             initialized = false;
         }
 
-        /// <summary>
-        /// True by default; a test may turn it off so the game never initializes ads and none gets
-        /// ready.
-        /// </summary>
-        public static bool isSupported { get; set; } = true;
+        public static bool isSupported => true;
 
         public static void Initialize(string gameId)
         {
@@ -41,7 +37,7 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId)
         {
-            return initialized;
+            return initialized && Host.online;
         }
 
         public static void Show(string placementId)

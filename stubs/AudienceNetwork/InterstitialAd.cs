@@ -1,4 +1,4 @@
-// Stand-in for Audience Network (AudienceNetwork.InterstitialAd): an ad service whose ads load and play to the end.
+// Stand-in for Audience Network (AudienceNetwork.InterstitialAd): an ad service whose ads load while the network is on and play to the end.
 using System;
 using UnityEngine;
 
@@ -25,11 +25,12 @@ namespace AudienceNetwork
         }
 
         /// <summary>
-        /// Loading succeeds: DidLoad comes on a later frame.
+        /// Loading succeeds while the network is on: DidLoad comes on a later frame. With it off,
+        /// DidFailWithError comes instead.
         /// </summary>
         public void LoadAd()
         {
-            Host.Later(() =>
+            Host.Answer(() =>
             {
                 if (disposed)
                 {
@@ -39,6 +40,12 @@ namespace AudienceNetwork
                 if (InterstitialAdDidLoad != null)
                 {
                     InterstitialAdDidLoad();
+                }
+            }, () =>
+            {
+                if (!disposed && InterstitialAdDidFailWithError != null)
+                {
+                    InterstitialAdDidFailWithError("Network Error");
                 }
             });
         }

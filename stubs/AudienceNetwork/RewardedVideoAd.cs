@@ -1,4 +1,4 @@
-// Stand-in for Audience Network (AudienceNetwork.RewardedVideoAd): an ad service whose videos load and play to the end.
+// Stand-in for Audience Network (AudienceNetwork.RewardedVideoAd): an ad service whose videos load while the network is on and play to the end.
 using System;
 using UnityEngine;
 
@@ -26,11 +26,12 @@ namespace AudienceNetwork
         }
 
         /// <summary>
-        /// Loading succeeds: DidLoad comes on a later frame.
+        /// Loading succeeds while the network is on: DidLoad comes on a later frame. With it off,
+        /// DidFailWithError comes instead.
         /// </summary>
         public void LoadAd()
         {
-            Host.Later(() =>
+            Host.Answer(() =>
             {
                 if (disposed)
                 {
@@ -39,6 +40,12 @@ namespace AudienceNetwork
                 if (RewardedVideoAdDidLoad != null)
                 {
                     RewardedVideoAdDidLoad();
+                }
+            }, () =>
+            {
+                if (!disposed && RewardedVideoAdDidFailWithError != null)
+                {
+                    RewardedVideoAdDidFailWithError("Network Error");
                 }
             });
         }

@@ -50,6 +50,8 @@ namespace UnityEngine
         public static Action<string> printer;
         public static string sceneName = "";
         public static bool quit;
+        // The network, as the ad services' stand-ins see it: the host turns it off and on.
+        public static bool online = true;
         internal static int frame;
 
         public static IEnumerable<GameObject> sceneObjects => objects.Where(o => !o.destroyed && !o.transform.root.gameObject.prefab).ToList();
@@ -57,6 +59,26 @@ namespace UnityEngine
         internal static void OnReset(Action reset) => resets.Add(reset);
 
         internal static void Later(Action action) => later.Add((action, frame));
+
+        // An ad service's answer on a later frame: a request made offline gets its failure, if it has
+        // one; a request made online is answered only if the network is still on then.
+        internal static void Answer(Action answer, Action failure = null)
+        {
+            if (online)
+            {
+                Later(() =>
+                {
+                    if (online)
+                    {
+                        answer();
+                    }
+                });
+            }
+            else if (failure != null)
+            {
+                Later(failure);
+            }
+        }
 
         internal static void Emit(string line)
         {
@@ -85,6 +107,7 @@ namespace UnityEngine
             pendingScene = null;
             sceneName = "";
             quit = false;
+            online = true;
             frame = 0;
             fixedTime = 0;
             Time.time = Time.unscaledTime = 0;
@@ -135,7 +158,8 @@ namespace UnityEngine
 
         public static void Drag(GameObject target) => dragged = target;
 
-        public static void Frame()
+        // A frame; the host's input (a click) comes in it after the Start calls, before the Update calls.
+        public static void Frame(Action input = null)
         {
             frame++;
             Time.unscaledDeltaTime = frameTime;
@@ -159,6 +183,11 @@ namespace UnityEngine
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Guard(() => fixedStep?.Invoke());
+            }
+
+            if (input != null)
+            {
+                Guard(input);
             }
 
             if (dragged != null)

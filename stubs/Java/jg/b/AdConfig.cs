@@ -1,4 +1,5 @@
-// Stand-in for the Java side of the ad SDK (jg.b.AdConfig): interstitials, banner, exit ad, more-app list; every ad loads.
+// Stand-in for the Java side of the ad SDK (jg.b.AdConfig): interstitials, banner, exit ad, more-app list; every ad
+// loads while the network is on, and a load asked for with it off fails.
 using System.Collections.Generic;
 using System.Linq;
 using android.app;
@@ -12,7 +13,7 @@ namespace jg.b
         public static List<(string icon, string url)> moreApps = new List<(string icon, string url)>();
 
         private static AndroidJavaProxy listener;
-        private static bool exitAdLoaded;
+        internal static bool exitAdLoaded;
 
         static AdConfig()
         {
@@ -33,7 +34,7 @@ namespace jg.b
 
         public static void loadAds(string param, Activity activity)
         {
-            Host.Later(() => Answer("onLoaded", param));
+            Host.Answer(() => Answer("onLoaded", param), () => Answer("onError", param, "No network"));
         }
 
         public static void loadAds(Activity activity)
@@ -43,17 +44,17 @@ namespace jg.b
 
         public static void loadAndShowAds(string param, Activity activity)
         {
-            Host.Later(() =>
+            Host.Answer(() =>
             {
                 Answer("onLoaded", param);
                 showAds(param, activity);
-            });
+            }, () => Answer("onError", param, "No network"));
         }
 
         public static void showAds(string param, Activity activity)
         {
             Debug.Log("Interstitial ad shown: " + param);
-            Host.Later(() => Answer("onDismissed", param));
+            Host.Answer(() => Answer("onDismissed", param));
         }
 
         public static void showAds(Activity activity)
@@ -62,10 +63,10 @@ namespace jg.b
         }
 
         // The listener set at answer time gets the call, as there is only one.
-        private static void Answer(string method, string param)
+        private static void Answer(string method, params object[] args)
         {
             if (listener != null)
-                listener.Invoke(method, new object[] { param });
+                listener.Invoke(method, args);
         }
 
         public static void showBanner(Activity activity, int position)
@@ -85,7 +86,7 @@ namespace jg.b
 
         public static bool isExitAdLoaded()
         {
-            return exitAdLoaded;
+            return exitAdLoaded && Host.online;
         }
 
         public static void showExitAds(Activity activity)

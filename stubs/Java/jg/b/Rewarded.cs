@@ -1,4 +1,5 @@
-// Stand-in for the Java side of the ad SDK (jg.b.Rewarded): rewarded videos that always load and always reward.
+// Stand-in for the Java side of the ad SDK (jg.b.Rewarded): rewarded videos that load and reward while the network
+// is on; a load asked for with it off fails.
 using android.app;
 using UnityEngine;
 
@@ -30,28 +31,28 @@ namespace jg.b
 
         public static void loadRewarded(Activity activity, string videoAdsId)
         {
-            Host.Later(() => Answer("onRewardedVideoAdLoaded"));
+            Host.Answer(() => Answer("onRewardedVideoAdLoaded"), () => Answer("onRewardedVideoAdFailedToLoad", "No network"));
         }
 
         public static void loadAndShowRewarded(Activity activity, string videoAdsId)
         {
-            Host.Later(() =>
+            Host.Answer(() =>
             {
                 Answer("onRewardedVideoAdLoaded");
                 showRewarded(activity);
-            });
+            }, () => Answer("onRewardedVideoAdFailedToLoad", "No network"));
         }
 
         public static void showRewarded(Activity activity)
         {
             Debug.Log("Rewarded video shown");
-            Host.Later(() => Answer("onRewarded"));
+            Host.Answer(() => Answer("onRewarded"));
         }
 
-        private static void Answer(string method)
+        private static void Answer(string method, params object[] args)
         {
             if (listener != null)
-                listener.Invoke(method, new object[0]);
+                listener.Invoke(method, args);
         }
     }
 }
