@@ -131,9 +131,12 @@ static class Program
                 if (rest.Length == 0)
                 {
                     Show();
-                    return true;
                 }
-                return Show(rest);
+                else
+                {
+                    Show(rest);
+                }
+                return true;
             case "prefs":
                 foreach (KeyValuePair<string, object> p in PlayerPrefs.all)
                 {
@@ -290,15 +293,17 @@ static class Program
     }
 
     // An object and its children: whether each is active, its place and rotation, and its image.
-    static bool Show(string name)
+    static void Show(string name)
     {
         GameObject found = Host.sceneObjects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault();
         if (found == null)
         {
-            return false;
+            Console.WriteLine("no " + name + " in the scene");
         }
-        ShowTree(found.transform, "");
-        return true;
+        else
+        {
+            ShowTree(found.transform, "");
+        }
     }
 
     static void ShowTree(Transform t, string indent)
