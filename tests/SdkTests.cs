@@ -277,6 +277,7 @@ public class SdkTests : Play
         Host.Frames(2);
         Assert.Equal("1 success i1>u1,i\"2>u2", seen);
         Assert.Equal("", sdk.getRatingDialog());
+        Assert.True(sdk.isExitAdsLoad());
         Assert.Equal(new[] { "Event logged: a b" }, After(() => sdk.LogEventFirebase("a", "b"), "log: "));
     }
 }
