@@ -180,7 +180,8 @@ public class AdsControl : MonoBehaviour
                 {
                     resultCallback = delegate (ShowResult res)
                     {
-                        action.Invoke();
+                        if (res == ShowResult.Finished)
+                            action.Invoke();
                         LoadRewardedVideo();
 
                     }
@@ -232,6 +233,7 @@ public class AdsControl : MonoBehaviour
             StopCoroutine("CheckNetWorkError2");
             if (Application.loadedLevelName == "splpage")
             {
+                SceneManager.LoadScene(1);
                 if (Advertisement.IsReady("video"))
                 {
                     Advertisement.Show("video");
@@ -274,6 +276,10 @@ public class AdsControl : MonoBehaviour
     }
     public void LoadInterstitialInGame()
     {
+        if (this.interstitialAd != null)
+        {
+            this.interstitialAd.Dispose();
+        }
         this.interstitialAd = new InterstitialAd("YOUR_FB_INTERSTITIAL_PLACEMENT_ID");
 
         this.interstitialAd.Register(this.gameObject);

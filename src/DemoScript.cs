@@ -67,15 +67,15 @@ public class DemoScript : MonoBehaviour
         {
             btn_mg1.GetComponent<Button>().onClick.AddListener(() =>
             {
-                OnClickMoregame("com.jalrelor.fireboy.watergirl.icegirl.maze");
+                OnClickMoregame("market://details?id=com.jalrelor.fireboy.watergirl.icegirl.maze");
             });
             btn_mg2.GetComponent<Button>().onClick.AddListener(() =>
             {
-                OnClickMoregame("com.ben.refclass.hero.alien.india.transform");
+                OnClickMoregame("market://details?id=com.ben.refclass.hero.alien.india.transform");
             });
             btn_mg3.GetComponent<Button>().onClick.AddListener(() =>
             {
-                OnClickMoregame("ice.fire.water.boy.girl.maze.light.crystal.temp.forest");
+                OnClickMoregame("market://details?id=ice.fire.water.boy.girl.maze.light.crystal.temp.forest");
             });
         }
     }
@@ -94,6 +94,7 @@ public class DemoScript : MonoBehaviour
         // The sprite covers the whole texture. For example, a 128x128 icon gives
         // Rect(0,0,128,128), and pivot Vector2.zero is its bottom-left corner.
         img.GetComponent<Image>().sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+        www.Dispose();
         Debug.Log("Lay dc data anh");
 
     }

@@ -76,14 +76,14 @@ public class MenuControl : MonoBehaviour
     public void CollectInvi()
     {
       
-        // The balance is saved and the tween starts from the old Coin before the field grows, so
+        // The balance is saved and the tween starts from the old Coin before Coin grows, so
         // the label counts from old to new.
         PlayerPrefs.SetInt("coin", Coin +100);
         LeanTween.value(gameObject, CallBackGold, Coin, Coin +100, 1);
         animCoin.Play("run");
         dailyObj.SetActive(false);
         PlayerPrefs.SetString("daily", System.DateTime.UtcNow.ToString());
-        coin += 100;
+        Coin += 100;
     }
 
 
@@ -94,7 +94,7 @@ public class MenuControl : MonoBehaviour
         animCoin.Play("run");
         dailyObj.SetActive(false);
         PlayerPrefs.SetString("daily", System.DateTime.UtcNow.ToString());
-        coin += 200;
+        Coin += 200;
     }
     public void CloseDaily() {
         dailyObj.SetActive(false);
@@ -177,7 +177,7 @@ public class MenuControl : MonoBehaviour
                     PlayerPrefs.SetInt("coin", Coin + 200);
                     LeanTween.value(gameObject, CallBackGold, Coin, Coin + 200, 1);
                     animCoin.Play("run");
-                    coin += 200;
+                    Coin += 200;
                     StartCoroutine(Countdowntime(new System.TimeSpan(6,0,0)));
                     check = false;
                 });

@@ -729,6 +729,7 @@ public class PlayerControl : MonoBehaviour
         if (!isHit)
         {
             isHit = true;
+            ObjClamp.Clear();
             rb2d.gravityScale = 1;
             isGround = true;
             isDouble = true;

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class PlayTests : Play
@@ -105,6 +106,20 @@ public class PlayTests : Play
         Assert.Equal(new Vector2(-2, 6), Body.velocity);
         Host.Seconds(0.35f);
         Assert.Equal(PlayerControl.PlayerState.idle, Player.playerState);
+
+        // Hit while clinging, the player leaves the wall; it clings to it again later.
+        Host.Seconds(2);
+        Near(33);
+        Jump();
+        Host.Seconds(0.8f);
+        GameObject wall = HostPhysics.Meet("Wall", "side");
+        HostPhysics.Meet("Spikes");
+        Host.Collide(Player.gameObject, wall, "Exit");
+        Host.Seconds(3);
+        Jump();
+        Host.Seconds(0.8f);
+        HostPhysics.Meet("Wall", "side");
+        Assert.Equal(PlayerControl.PlayerState.clamp, Player.playerState);
     }
 
     [Fact]
@@ -402,6 +417,12 @@ public class PlayTests : Play
     public void RewardsInPlay()
     {
         ToLevel();
+        Advertisement.result = ShowResult.Skipped;
+        Ui.GetMorHeart();
+        Host.Frames(2);
+        Assert.Equal(3, Player.hp);
+        Advertisement.result = ShowResult.Finished;
+
         HostPhysics.Meet("coin");
         HostPhysics.Meet("win");
         Ui.x2Coin();

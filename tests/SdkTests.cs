@@ -42,6 +42,17 @@ public class SdkTests : Play
         Assert.Contains("log: Interstitial ad shown: start_app", Host.output);
         Host.Seconds(8);
         Assert.Equal("Menu", Host.sceneName);
+
+        // The start ad fails to load: the menu opens all the same.
+        Assert.DoesNotContain(Host.output, l => l.StartsWith("error"));
+        Host.Reset();
+        Scenes.Install();
+        Host.Load("splpage");
+        Host.Frames(1);
+        Host.online = false;
+        ((IAdListener)AdsControl.Instance.interAdControl).onError("start_app", "no fill");
+        Host.Frames(1);
+        Assert.Equal("Menu", Host.sceneName);
     }
 
     [Fact]
@@ -127,7 +138,8 @@ public class SdkTests : Play
         Scenes.Install();
         ToDemo();
         Assert.Empty(AdsControl.listMoreApp);
-        Assert.Equal(new[] { "com.jalrelor.fireboy.watergirl.icegirl.maze", "com.ben.refclass.hero.alien.india.transform", "ice.fire.water.boy.girl.maze.light.crystal.temp.forest" },
+        Assert.Equal(new[] { "market://details?id=com.jalrelor.fireboy.watergirl.icegirl.maze", "market://details?id=com.ben.refclass.hero.alien.india.transform",
+                "market://details?id=ice.fire.water.boy.girl.maze.light.crystal.temp.forest" },
             After(() => { Button("MoreGame1"); Button("MoreGame2"); Button("MoreGame3"); }, "url: "));
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): an ad service whose ads are ready while the network is on and
-// play to the end.
+// end as the host says: played to the end unless it sets another result.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -18,6 +18,9 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
 
+        // How the ads shown next end, set by the host (a player may skip one).
+        public static ShowResult result = ShowResult.Finished;
+
         static Advertisement()
         {
             Host.OnReset(Reset);
@@ -26,6 +29,7 @@ namespace UnityEngine.Advertisements
         internal static void Reset()
         {
             initialized = false;
+            result = ShowResult.Finished;
         }
 
         public static bool isSupported => true;
@@ -46,7 +50,7 @@ namespace UnityEngine.Advertisements
         }
 
         /// <summary>
-        /// The ad plays to its end; the result comes on a later frame.
+        /// The ad ends with the host's result, on a later frame.
         /// </summary>
         public static void Show(string placementId, ShowOptions showOptions)
         {
@@ -54,7 +58,7 @@ namespace UnityEngine.Advertisements
             {
                 if (showOptions != null && showOptions.resultCallback != null)
                 {
-                    showOptions.resultCallback(ShowResult.Finished);
+                    showOptions.resultCallback(result);
                 }
             });
         }

@@ -271,6 +271,10 @@ namespace UnityEngine
         public string url { get; }
         public Texture2D texture { get; }
         public override bool keepWaiting => false;
+
+        public void Dispose()
+        {
+        }
     }
 
     public class AudioClip : Object
