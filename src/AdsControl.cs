@@ -290,7 +290,6 @@ public class AdsControl : MonoBehaviour
             Debug.Log("Interstitial ad loaded.");
             this.isLoadedFBInter = true;
             this.isLoadingFBInter = false;
-            string log = this.interstitialAd.IsValid() ? "valid" : "invalid";
         };
 
         this.interstitialAd.InterstitialAdDidFailWithError = delegate (string error)

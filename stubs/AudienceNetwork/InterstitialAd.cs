@@ -13,7 +13,6 @@ namespace AudienceNetwork
         public Action InterstitialAdDidClose;
         public Action interstitialAdActivityDestroyed;
 
-        bool loaded;
         bool disposed;
 
         public InterstitialAd(string placementId)
@@ -36,7 +35,6 @@ namespace AudienceNetwork
                 {
                     return;
                 }
-                loaded = true;
                 if (InterstitialAdDidLoad != null)
                 {
                     InterstitialAdDidLoad();
@@ -48,11 +46,6 @@ namespace AudienceNetwork
                     InterstitialAdDidFailWithError("Network Error");
                 }
             });
-        }
-
-        public bool IsValid()
-        {
-            return loaded && !disposed;
         }
 
         /// <summary>

@@ -27,10 +27,7 @@ namespace SDK.Android
 
 		public string getRewardedAdsInfo()
 		{
-			string info = string.Empty;
-			// Returns whatever Java returns; the string.Empty above is always overwritten.
-			info = ads.CallStatic<string> ("getRewardedAdsInfo", new object[]{ activity });
-			return info;
+			return ads.CallStatic<string> ("getRewardedAdsInfo", new object[]{ activity });
 		}
 
 		public void loadRewarded (string video_ads_id)

@@ -62,19 +62,14 @@ namespace SDK.Android
 
 		public bool isExitAdLoaded(){
 			// Unlike the other AdConfig calls, this one passes no activity.
-			bool isLoad = ads.CallStatic<bool> ("isExitAdLoaded",new object[]{});
-			return isLoad;
+			return ads.CallStatic<bool> ("isExitAdLoaded",new object[]{});
 		}
 
 		public string getMoreApp(){
-			string result = string.Empty;
-			result = ads.CallStatic<string> ("getMoreApp", new object[]{ activity });
-			return result;
+			return ads.CallStatic<string> ("getMoreApp", new object[]{ activity });
 		}
 		public string getRatingDialog(){
-			string result = string.Empty;
-			result = ads.CallStatic<string> ("getRatingDialog", new object[]{ activity });
-			return result;
+			return ads.CallStatic<string> ("getRatingDialog", new object[]{ activity });
 		}
 
 		public void setDefaultAds(string param,string type , string idads , int first, int next ,int freAds , int freBottomAds ,int back ,int color){

@@ -28,8 +28,7 @@ namespace SDK.Api
 
 		public string getRewardedAdsInfo()
 		{
-			string info = client.getRewardedAdsInfo ();
-			return info;
+			return client.getRewardedAdsInfo ();
 		}
 
 
