@@ -105,8 +105,8 @@ public class E4Control : EnemyControl
     /// </summary>
     void CallBullet()
     {
-        GameObject o = Instantiate(Bl);
-        o.GetComponent<BulletMonkey>().Init(-ParTrs.right.x, PosAttack);
+        GameObject bullet = Instantiate(Bl);
+        bullet.GetComponent<BulletMonkey>().Init(-ParTrs.right.x, PosAttack);
     }
 
     /// <summary>

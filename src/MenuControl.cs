@@ -26,7 +26,7 @@ public class MenuControl : MonoBehaviour
     {
         Instance = this;
     }
-    System.TimeSpan onetime = new System.TimeSpan(0, 0, 1);
+    System.TimeSpan oneSecond = new System.TimeSpan(0, 0, 1);
     public void Start()
     {
         if (PlayerPrefs.GetInt("removeads") == 1)
@@ -130,7 +130,7 @@ public class MenuControl : MonoBehaviour
         // resume.
         while (v.TotalSeconds>0) {
             yield return new WaitForSeconds(1);
-            v = v.Subtract(onetime);
+            v = v.Subtract(oneSecond);
             timeBonusTxt.text = v.Hours.ToString("00")+":"+ v.Minutes.ToString("00") + ":" + v.Seconds.ToString("00");
         }
         timeBonusTxt.transform.parent.gameObject.SetActive(false);
@@ -139,12 +139,12 @@ public class MenuControl : MonoBehaviour
     /// True while a gift ad is showing, so resuming from the ad leaves the timer to the reward
     /// callback.
     /// </summary>
-    bool check = false;
+    bool isShowingGift = false;
     void  OnApplicationPause(bool pause)
     {
         // On resume, the remaining time is recomputed from the stored expiry and the countdown
         // restarts.
-        if (!pause && !check) {
+        if (!pause && !isShowingGift) {
             if (string.IsNullOrEmpty(PlayerPrefs.GetString("gift")) || System.DateTime.Compare(System.Convert.ToDateTime(PlayerPrefs.GetString("gift")), System.DateTime.UtcNow) <= 0)
             {
                 timeBonusTxt.text = "200";
@@ -166,7 +166,7 @@ public class MenuControl : MonoBehaviour
         {
             if (AdsControl.Instance.ReadyReward())
             {
-                check = true;
+                isShowingGift = true;
                 AdsControl.Instance.ShowRewardedAds(() =>
                 {
                     timeBonusTxt.transform.parent.gameObject.SetActive(true);
@@ -179,7 +179,7 @@ public class MenuControl : MonoBehaviour
                     animCoin.Play("run");
                     Coin += 200;
                     StartCoroutine(Countdowntime(new System.TimeSpan(6,0,0)));
-                    check = false;
+                    isShowingGift = false;
                 });
             }
             else
@@ -193,11 +193,11 @@ public class MenuControl : MonoBehaviour
     /// </summary>
     public static bool CheckInstallPackage(string bundleID)
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         // Works only in an Android player. A missing package or one without a launch intent gives
         // false.
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaObject activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager");
 
         Debug.Log(" ********LaunchOtherApp "+"");
         AndroidJavaObject launchIntent = null;

@@ -984,13 +984,13 @@ public class PlayerControl : MonoBehaviour
 
                 // Win-screen stars are filled left to right, one per collected star; starWin needs
                 // at least as many slots as data.star has entries.
-                int dem = 0;
+                int earned = 0;
                 for (int i = 0; i < data.star.Length; i++)
                 {
                     if (data.star[i])
                     {
-                        UIControl.Instance.starWin[dem].sprite = UIControl.Instance.sprStar[1];
-                        dem++;
+                        UIControl.Instance.starWin[earned].sprite = UIControl.Instance.sprStar[1];
+                        earned++;
                     }
                 }
                 // The rate prompt shows once, after beating the level before index 3; in that case
@@ -1342,13 +1342,13 @@ public class PlayerControl : MonoBehaviour
             UIControl.Instance.txtGoldWin.text = coinLocal.ToString();
             UIControl.Instance.txtBestScore.text = data.bestScore.ToString();
 
-            int dem = 0;
+            int earned = 0;
             for (int i = 0; i < data.star.Length; i++)
             {
                 if (data.star[i])
                 {
-                    UIControl.Instance.starWin[dem].sprite = UIControl.Instance.sprStar[1];
-                    dem++;
+                    UIControl.Instance.starWin[earned].sprite = UIControl.Instance.sprStar[1];
+                    earned++;
                 }
             }
             if (PlayerPrefs.GetInt("rate") == 0 && PlayerPrefs.GetInt("selectlevel") == 3)

@@ -17,7 +17,7 @@ public class PopUpSelectLevel : MonoBehaviour
     public Text[] textsCountItem;
     public GameObject needItem;
 
-    private dataLevel dataLevels;
+    private dataLevel data;
     /// <summary>
     /// Clears all four booster flags, so a closed popup never leaves a booster selected.
     /// </summary>
@@ -40,31 +40,31 @@ public class PopUpSelectLevel : MonoBehaviour
         PlayerPrefs.SetInt("selectlevel", level);
         if (string.IsNullOrEmpty(PlayerPrefs.GetString("datalevel" + PlayerPrefs.GetInt("selectlevel"))) == true)
         {
-            dataLevels = new dataLevel();
+            data = new dataLevel();
         }
         else
         {
-            dataLevels = JsonUtility.FromJson<dataLevel>(PlayerPrefs.GetString("datalevel" + PlayerPrefs.GetInt("selectlevel")));
+            data = JsonUtility.FromJson<dataLevel>(PlayerPrefs.GetString("datalevel" + PlayerPrefs.GetInt("selectlevel")));
         }
-        // Earned stars are packed to the left: h counts hits, so star = {false, true, true} lights
-        // slots 0 and 1 and leaves slot 2 empty.
-        int h = 0;
+        // Earned stars are packed to the left: earned counts them, so star = {false, true, true}
+        // lights slots 0 and 1 and leaves slot 2 empty.
+        int earned = 0;
         for (int i = 0; i < starImg.Length; i++)
         {
-            // dataLevels.star must have at least starImg.Length entries.
-            if (dataLevels.star[i] == true)
+            // data.star must have at least starImg.Length entries.
+            if (data.star[i] == true)
             {
-                starImg[h].sprite = sprStar[1];
-                h++;
+                starImg[earned].sprite = sprStar[1];
+                earned++;
             }
         }
-        for (int i = h; i < starImg.Length; i++)
+        for (int i = earned; i < starImg.Length; i++)
         {
             starImg[i].sprite = sprStar[0];
         }
         // Display is one-based: level 0 shows "Level 1".
         leveltext.text = "Level " + (level + 1);
-        hightScoreTxt.text = dataLevels.bestScore.ToString();
+        hightScoreTxt.text = data.bestScore.ToString();
         // Checkmarks are hidden each time the popup opens.
         for (int i = 0; i < checkObj.Length; i++)
         {

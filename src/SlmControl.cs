@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
-/// Level grid in pages of 10. k is the index of the first level on the current page.
+/// Level grid in pages of 10, from firstLevel, the first level on the current page.
 /// </summary>
 public class SlmControl : MonoBehaviour
 {
@@ -10,23 +10,23 @@ public class SlmControl : MonoBehaviour
     public ItemSelectLevel[] itemSelectLevels;
     public PopUpSelectLevel PopUp;
     dataLevel[] dataLevels;
-    int k = 0;
+    int firstLevel = 0;
     /// <summary>
-    /// Loads saves for levels k to k + itemSelectLevels.Length - 1 from the field k. The array is
-    /// fixed at 10, so itemSelectLevels must have no more than 10 entries.
+    /// Loads saves for levels firstLevel to firstLevel + itemSelectLevels.Length - 1 from the field
+    /// firstLevel. The array is fixed at 10, so itemSelectLevels must have no more than 10 entries.
     /// </summary>
     public void InitDataLevel(int index)
     {
         dataLevels = new dataLevel[10];
         for (int i = 0; i < itemSelectLevels.Length; i++)
         {
-            if (string.IsNullOrEmpty(PlayerPrefs.GetString("datalevel" + (k + i))) == true)
+            if (string.IsNullOrEmpty(PlayerPrefs.GetString("datalevel" + (firstLevel + i))) == true)
             {
                 dataLevels[i] = new dataLevel();
             }
             else
             {
-                dataLevels[i] = JsonUtility.FromJson<dataLevel>(PlayerPrefs.GetString("datalevel" + (k + i)));
+                dataLevels[i] = JsonUtility.FromJson<dataLevel>(PlayerPrefs.GetString("datalevel" + (firstLevel + i)));
             }
         }
     }
@@ -34,23 +34,23 @@ public class SlmControl : MonoBehaviour
     {
         AudioControl.Instance.Button();
         gameObject.SetActive(true);
-        // Integer division rounds down to the page start: selectlevel 27 gives k = 20.
-        k= PlayerPrefs.GetInt("selectlevel") / 10 * 10;
-        InitDataLevel(k);
+        // Integer division rounds down to the page start: selectlevel 27 gives firstLevel = 20.
+        firstLevel= PlayerPrefs.GetInt("selectlevel") / 10 * 10;
+        InitDataLevel(firstLevel);
         for (int i = 0; i < itemSelectLevels.Length; i++)
         {
             // unlocklevel is the highest unlocked index, inclusive. Slots above it get spr[2] with
             // their number and stars hidden.
-            if (k + i <= PlayerPrefs.GetInt("unlocklevel"))
+            if (firstLevel + i <= PlayerPrefs.GetInt("unlocklevel"))
             {
                 if (!itemSelectLevels[i].txtLevel.gameObject.activeSelf)
                 {
                     itemSelectLevels[i].txtLevel.gameObject.SetActive(true);
                 }
                  // Shown numbers are one-based.
-                 itemSelectLevels[i].txtLevel.text = (k + i + 1).ToString();
+                 itemSelectLevels[i].txtLevel.text = (firstLevel + i + 1).ToString();
                 // spr[1] marks the selected level; spr[0] marks the other unlocked levels.
-                if (k + i == PlayerPrefs.GetInt("selectlevel"))
+                if (firstLevel + i == PlayerPrefs.GetInt("selectlevel"))
                 {
                     itemSelectLevels[i].imgBt.sprite = spr[1];
                 }
@@ -66,16 +66,16 @@ public class SlmControl : MonoBehaviour
                     }
                 }
                 // Earned stars are packed to the left, as in PopUpSelectLevel.
-                int h = 0;
+                int earned = 0;
                 for (int j = 0; j < itemSelectLevels[i].starImg.Length; j++)
                 {
                     if (dataLevels[i].star[j] == true)
                     {
-                        itemSelectLevels[i].starImg[h].sprite = sprStar[1];
-                        h++;
+                        itemSelectLevels[i].starImg[earned].sprite = sprStar[1];
+                        earned++;
                     }
                 }
-                for (int j = h; j < itemSelectLevels[i].starImg.Length; j++)
+                for (int j = earned; j < itemSelectLevels[i].starImg.Length; j++)
                 {
                     itemSelectLevels[i].starImg[j].sprite = sprStar[0];
                 }
@@ -98,26 +98,26 @@ public class SlmControl : MonoBehaviour
         }
     }
     /// <summary>
-    /// Stops at the first page. At k = 0 nothing is redrawn.
+    /// Stops at the first page. At firstLevel = 0 nothing is redrawn.
     /// </summary>
     public void Previous()
     {
         AudioControl.Instance.Button();
-        if(k > 0)
+        if(firstLevel > 0)
         {
             // Same layout pass as Init, run for the new page.
-            k -= 10;
-            InitDataLevel(k);
+            firstLevel -= 10;
+            InitDataLevel(firstLevel);
             for (int i = 0; i < itemSelectLevels.Length; i++)
             {
-                if (k + i <= PlayerPrefs.GetInt("unlocklevel"))
+                if (firstLevel + i <= PlayerPrefs.GetInt("unlocklevel"))
                 {
                     if (!itemSelectLevels[i].txtLevel.gameObject.activeSelf)
                     {
                         itemSelectLevels[i].txtLevel.gameObject.SetActive(true);
                     }
-                    itemSelectLevels[i].txtLevel.text = (k + i + 1).ToString();
-                    if (k + i == PlayerPrefs.GetInt("selectlevel"))
+                    itemSelectLevels[i].txtLevel.text = (firstLevel + i + 1).ToString();
+                    if (firstLevel + i == PlayerPrefs.GetInt("selectlevel"))
                     {
                         itemSelectLevels[i].imgBt.sprite = spr[1];
                     }
@@ -132,16 +132,16 @@ public class SlmControl : MonoBehaviour
                             itemSelectLevels[i].starImg[j].gameObject.SetActive(true);
                         }
                     }
-                    int h = 0;
+                    int earned = 0;
                     for (int j = 0; j < itemSelectLevels[i].starImg.Length; j++)
                     {
                         if (dataLevels[i].star[j] == true)
                         {
-                            itemSelectLevels[i].starImg[h].sprite = sprStar[1];
-                            h++;
+                            itemSelectLevels[i].starImg[earned].sprite = sprStar[1];
+                            earned++;
                         }
                     }
-                    for (int j = h; j < itemSelectLevels[i].starImg.Length; j++)
+                    for (int j = earned; j < itemSelectLevels[i].starImg.Length; j++)
                     {
                         itemSelectLevels[i].starImg[j].sprite = sprStar[0];
                     }
@@ -170,18 +170,18 @@ public class SlmControl : MonoBehaviour
     public void Next()
     {
         AudioControl.Instance.Button();
-        k += 10;
-        InitDataLevel(k);
+        firstLevel += 10;
+        InitDataLevel(firstLevel);
          for (int i = 0; i < itemSelectLevels.Length; i++)
         {
-            if (k + i <= PlayerPrefs.GetInt("unlocklevel"))
+            if (firstLevel + i <= PlayerPrefs.GetInt("unlocklevel"))
             {
                 if (!itemSelectLevels[i].txtLevel.gameObject.activeSelf)
                 {
                     itemSelectLevels[i].txtLevel.gameObject.SetActive(true);
                 }
-                itemSelectLevels[i].txtLevel.text = (k + i + 1).ToString();
-                if (k + i == PlayerPrefs.GetInt("selectlevel"))
+                itemSelectLevels[i].txtLevel.text = (firstLevel + i + 1).ToString();
+                if (firstLevel + i == PlayerPrefs.GetInt("selectlevel"))
                 {
                     itemSelectLevels[i].imgBt.sprite = spr[1];
                 }
@@ -196,16 +196,16 @@ public class SlmControl : MonoBehaviour
                         itemSelectLevels[i].starImg[j].gameObject.SetActive(true);
                     }
                 }
-                int h = 0;
+                int earned = 0;
                 for (int j = 0; j < itemSelectLevels[i].starImg.Length; j++)
                 {
                     if (dataLevels[i].star[j] == true)
                     {
-                        itemSelectLevels[i].starImg[h].sprite = sprStar[1];
-                        h++;
+                        itemSelectLevels[i].starImg[earned].sprite = sprStar[1];
+                        earned++;
                     }
                 }
-                for (int j = h; j < itemSelectLevels[i].starImg.Length; j++)
+                for (int j = earned; j < itemSelectLevels[i].starImg.Length; j++)
                 {
                     itemSelectLevels[i].starImg[j].sprite = sprStar[0];
                 }
@@ -233,19 +233,19 @@ public class SlmControl : MonoBehaviour
         AudioControl.Instance.Button();
     }
     
-    public void ClickLevel(int h)
+    public void ClickLevel(int slot)
     {
         AudioControl.Instance.Button();
         // Taps on locked slots are ignored. Only button sprites and hidden numbers are refreshed,
         // because the page and its stars are unchanged.
-        if (k + h <= PlayerPrefs.GetInt("unlocklevel"))
+        if (firstLevel + slot <= PlayerPrefs.GetInt("unlocklevel"))
         {
-            PlayerPrefs.SetInt("selectlevel", k + h);
+            PlayerPrefs.SetInt("selectlevel", firstLevel + slot);
             for (int i = 0; i < itemSelectLevels.Length; i++)
             {
-                if (k + i <= PlayerPrefs.GetInt("unlocklevel"))
+                if (firstLevel + i <= PlayerPrefs.GetInt("unlocklevel"))
                 {
-                    if (k + i == PlayerPrefs.GetInt("selectlevel"))
+                    if (firstLevel + i == PlayerPrefs.GetInt("selectlevel"))
                     {
                         itemSelectLevels[i].imgBt.sprite = spr[1];
                     }
@@ -264,7 +264,7 @@ public class SlmControl : MonoBehaviour
                 }
             }
             // The popup saves "selectlevel" again and loads that level's data.
-            PopUp.ClickLevel(k + h);
+            PopUp.ClickLevel(firstLevel + slot);
         }
     }
     /// <summary>

@@ -179,15 +179,15 @@ public class UIControl : MonoBehaviour
 
     IEnumerator CounDown()
     {
-        // k runs from 10 down to 0 in 0.01 steps and fill is k/10, so k=2.5 shows a quarter.
-        // WaitForSeconds uses scaled time and lasts at least a frame, so this stalls while
+        // remaining runs from 10 down to 0 in 0.01 steps and fill is remaining/10, so 2.5 shows a
+        // quarter. WaitForSeconds uses scaled time and lasts at least a frame, so this stalls while
         // timeScale is 0.
-        float k = 10;
-        while (k > 0)
+        float remaining = 10;
+        while (remaining > 0)
         {
             yield return new WaitForSeconds(0.01f);
-            k -= 0.01f;
-            imgCountDown.fillAmount = k / 10;
+            remaining -= 0.01f;
+            imgCountDown.fillAmount = remaining / 10;
         }
 
         // When the countdown ends, the extra heart offer is withdrawn.

@@ -44,9 +44,9 @@ public class LeanTween
     {
         if (runner == null)
         {
-            GameObject o = new GameObject("LeanTween");
-            UnityEngine.Object.DontDestroyOnLoad(o);
-            runner = o.AddComponent<LeanTweenRunner>();
+            GameObject runnerObject = new GameObject("LeanTween");
+            UnityEngine.Object.DontDestroyOnLoad(runnerObject);
+            runner = runnerObject.AddComponent<LeanTweenRunner>();
         }
         LTDescr d = new LTDescr();
         d.gameObject = gameObject;

@@ -50,13 +50,13 @@ namespace SDK.Api
 		}
 		
 
-		void RAdListener.onRewardedVideoAdFailedToLoad(string param1)
+		void RAdListener.onRewardedVideoAdFailedToLoad(string param)
 		{
 			// Only param carries the native failure value. adsType and error are always empty
 			// here.
 			AdListenerEventAgr ev = new AdListenerEventAgr{
 				adsType = String.Empty,
-				param = param1,
+				param = param,
 				error =String.Empty
 			};
 			AdRewardedVideoAdFailedToLoad(this,ev);
